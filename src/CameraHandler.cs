@@ -68,10 +68,9 @@ public class CameraHandler: MonoBehaviour
 			lclPosition.x -= delta.x * 0.05f;
 			lclPosition.y += delta.y * 0.05f;
 			
-			// The target eases from the current pose rather than jumping, and LateUpdate eases
-			// again toward it.
-			TargetRotation = Quaternion.Slerp(Target.rotation, Quaternion.Euler(lclRotation), Time.deltaTime);
-			TargetPosition = Vector3.Lerp(Target.position, lclPosition, Time.deltaTime);
+			// The target takes the whole move, and LateUpdate eases the radio toward it.
+			TargetRotation = Quaternion.Euler(lclRotation);
+			TargetPosition = lclPosition;
 		}
 
 		// This is updated even while the button is held, so dragging a knob does not turn into a
