@@ -2,6 +2,7 @@
 // members that the radio's scripts call. Nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -64,7 +65,7 @@ namespace UnityEngine
 		/// <summary>
 		/// The first camera of the running scene.
 		/// </summary>
-		public static Camera main => PlayerLoop.Objects.Find(o => o.GetComponent<Camera>() != null)?.GetComponent<Camera>();
+		public static Camera main => PlayerLoop.Objects.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
