@@ -153,7 +153,7 @@ public class Manager: MonoBehaviour
 		//Check conditions for various combinations of AMFM blue knob to handle values for Noise3
 		if (amValue) //If AM-Am radio is working fine no noise should arise
 		{
-			
+			_mixer.SetFloat("Noise3", -80f);
 		}
 		else if ((AMFMValue == 0.0f && CorrectAMFM == 1) ||
 		         (AMFMValue == 1.0f && CorrectAMFM == 2) ||
@@ -316,6 +316,10 @@ public class Manager: MonoBehaviour
 			    (AMFMValue == 2.0f && CorrectAMFM == 0)) //If AM-FM or FM-UK or UK-AM, keep on lower side
 			{
 				_mixer.SetFloat("Hitler", -5);
+			}
+			else
+			{
+				_mixer.SetFloat("Hitler", -80);
 			}
 			_mixer.SetFloat("Meri", -80);
 		}

@@ -80,6 +80,9 @@ public class RotateKnob: MonoBehaviour
 
 			var delta = mousePos - _lastMousePos; //Check the curent mouse position variable and the last mouse position, then subtract them to get the actual delta of the two
 			var lclRotation = transform.localRotation.eulerAngles; //Get the rotation angles of the radio (x,y,z)
+			// Angles read back in 0..360, so each is taken within 180 degrees of the limits' middle,
+			// which keeps limits below zero whole.
+			var limitsMiddle = (RotationLimits.x + RotationLimits.y) / 2;
 			// Horizontal and vertical motion both turn the knob. A negative Inverter makes
 			// vertical motion count the other way.
 			var mag = delta.x + delta.y * Inverter; //Get the magnitude of the vector2 which holds the mouse position delta
@@ -94,7 +97,7 @@ public class RotateKnob: MonoBehaviour
 
 			if (RotationAxis.x > 0) //If x axis, then set value to 1 else 0
 			{
-				lclRotation.x += rot; //Rotate only on Xaxis (if X axis exists)
+				lclRotation.x = limitsMiddle + Mathf.DeltaAngle(limitsMiddle, lclRotation.x) + rot; //Rotate only on Xaxis (if X axis exists)
 				//Check if rotational limit is toggled then x<= minimal value (if max axis x > 0)
 				limitMin = useRotationLimit && lclRotation.x < RotationLimits.x; 
 				//Check if rotational limit is toggled then x>= minimal value (if max axis x > 0)
@@ -108,7 +111,7 @@ public class RotateKnob: MonoBehaviour
 			{
 				
 				//Code is same as above, only some changes done as y axis rotaiton is different from x axis
-				lclRotation.y += rot;
+				lclRotation.y = limitsMiddle + Mathf.DeltaAngle(limitsMiddle, lclRotation.y) + rot;
 				limitMin = useRotationLimit && lclRotation.y < RotationLimits.x;
 				limitMax = useRotationLimit && lclRotation.y > RotationLimits.y;
 				lclRotation.y = !useRotationLimit
@@ -117,7 +120,7 @@ public class RotateKnob: MonoBehaviour
 			}
 			else //If Z axis, same as above
 			{
-				lclRotation.z += rot;
+				lclRotation.z = limitsMiddle + Mathf.DeltaAngle(limitsMiddle, lclRotation.z) + rot;
 				limitMin = useRotationLimit && lclRotation.z < RotationLimits.x;
 				limitMax = useRotationLimit && lclRotation.z > RotationLimits.y;
 				lclRotation.z = !useRotationLimit

@@ -11,6 +11,7 @@ public class SineGen: MonoBehaviour
 	public float Amplitude; //Displacement of a wave from its equillibrium position
 	
 	private float _elapsedTime; //Holds the variable for gametime, as we want our wave to be a function of time
+	private float _lastAmp; //Displacement added to the mixer value on the last frame
 	public string AudioParamName; //Holds the name of the exposed mixer parameter to modulate
 	private AudioSource _s; //Audio source attached to the radio speaker
 	private AudioMixer _mixer; //A audio mixer to control the high power amplifier AKA the Radio
@@ -53,9 +54,8 @@ public class SineGen: MonoBehaviour
 		var amp = Amplitude * Mathf.Sin(omegat + Phase) * Multiplier; //Our y(t) = Asin(wt+phase), displacement of a sine wave!
 
 		_mixer.GetFloat(AudioParamName, out var voiceVol); //Get the current parameter value from the mixer
-		// The offset is added to the current mixer value each frame, so the parameter carries a
-		// running sum on top of whatever other scripts last wrote to it.
-		voiceVol += amp; //Add the displacement values to the base value
+		voiceVol += amp - _lastAmp; //Swap last frame's displacement for this one's, so the value swings around its base
+		_lastAmp = amp;
 		_mixer.SetFloat(AudioParamName, voiceVol); //Write the modulated value back to the mixer
 	}
 }

@@ -86,6 +86,13 @@ public class RadioTests
 		Assert.Equal(frequency.ValueMin, frequency.Value);
 		Assert.Equal(0, antenna.Value);
 		Assert.Equal(-15, Script<RotateKnob>("VolumeKnob").Value);
+
+		frequency.RotationLimits = new Vector2(-150, 150); //Limits around zero: turning just below zero stays there
+		frequency.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+		frequency.Value = 0;
+		Run("500 225 down", "502 225 down", "504 225 down");
+		Assert.Equal(-0.4, frequency.Value, 0.001);
+		Assert.Equal(356, frequency.transform.localRotation.eulerAngles.z, 0.01);
 	}
 
 	[Fact]
@@ -150,24 +157,29 @@ public class RadioTests
 	{
 		_manager.CorrectFrequency = 60;
 		_manager.CorrecAntenna = 50;
-		_manager.CorrectAMFM = 1;
-		Run("500 225 down", "470 225 down", "470 225"); //Frequency 60, the band one step below the right one
-		Assert.Equal(-5, RadioScene.Level("Hitler"));
-		Assert.Equal(-80, RadioScene.Level("Meri"));
+		_manager.CorrectAMFM = 2;
+		Run("400 225 down", "364 225 down"); //Band 1, one step below the right one
 		Assert.Equal(0, RadioScene.Level("Noise3"));
+		Run("300 225 down", "300 225"); //Band 2 while the frequency is off: its noise goes
+		Assert.Equal(-80, RadioScene.Level("Noise3"));
+		Assert.Equal(-80, RadioScene.Level("Meri"));
 
-		Run("400 225 down", "364 225 down"); //Band 1
+		Run("500 225 down", "470 225 down"); //Frequency 60
 		Assert.Equal(5, RadioScene.Level("Meri"));
 		foreach (var noise in new[] { "Noise1", "Noise2", "Noise3", "Sine", "Hitler" })
 		{
 			Assert.Equal(-80, RadioScene.Level(noise));
 		}
 
-		Run("300 225 down"); //Band 2, two steps off
+		Run("470 225", "400 225 down", "500 225 down"); //Band 1: the other station, lower
+		Assert.Equal(-5, RadioScene.Level("Hitler"));
+		Assert.Equal(-80, RadioScene.Level("Meri"));
+		Run("600 225 down"); //Band 0, two steps off: both are muted
+		Assert.Equal(-80, RadioScene.Level("Hitler"));
 		Assert.Equal(-80, RadioScene.Level("Meri"));
 		Assert.Equal(10, RadioScene.Level("Noise3"));
 		Assert.Equal(-20, RadioScene.Level("Sine"));
-		Run("300 225");
+		Run("600 225");
 		Assert.Equal(-35, RadioScene.Level("Sine"));
 
 		Run("500 225 down", "600 225 down", "600 225", "525 400 down", "625 400 down"); //Frequency and antenna far off
@@ -201,12 +213,7 @@ public class RadioTests
 	public void TheSineGenLevelMovesAsItsSineSays()
 	{
 		RunStill("400 300", 5);
-		var expected = 0.0;
-		for (var frame = 1; frame <= 5; frame++)
-		{
-			expected += 0.1 * Math.Sin(Math.PI * frame * RadioScene.FrameTime); //Amplitude 1 with Period 2, added to the level each frame
-		}
-		Assert.Equal(expected, RadioScene.Level("Voice"), 0.0001);
+		Assert.Equal(0.1 * Math.Sin(Math.PI * 5 * RadioScene.FrameTime), RadioScene.Level("Voice"), 0.0001); //Amplitude 1 with Period 2 around the level 0
 	}
 
 	[Fact]

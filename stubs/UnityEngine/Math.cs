@@ -115,6 +115,7 @@ namespace UnityEngine
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+		public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 	}
 
 	public static class Random
