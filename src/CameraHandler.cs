@@ -18,7 +18,7 @@ public class CameraHandler: MonoBehaviour
 	{
 		// Seeding from the current position keeps the first Update delta at zero, so the radio
 		// does not jump on load.
-		_lastMousePos = (Vector2)Input.mousePosition; //Get the mouse position using Input function
+		_lastMousePos = Input.mousePosition; //Get the mouse position using Input function
 		// Targets start at the radio's own pose, so nothing moves until the mouse does.
 		TargetRotation = Target.rotation; //Set target rotation to rotate our Radio
 		TargetPosition = Target.position; //Set target position to apply position changes to our Radio
