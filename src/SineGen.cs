@@ -13,7 +13,7 @@ public class SineGen: MonoBehaviour
 	private float _elapsedTime; //Holds the variable for gametime, as we want our wave to be a function of time
 	private float _lastAmp; //Displacement added to the mixer value on the last frame
 	public string AudioParamName; //Holds the name of the exposed mixer parameter to modulate
-	private AudioSource _s; //Audio source attached to the radio speaker
+	private AudioSource _audioSource; //Audio source attached to the radio speaker
 	private AudioMixer _mixer; //A audio mixer to control the high power amplifier AKA the Radio
 	
 	/// <summary>
@@ -21,8 +21,8 @@ public class SineGen: MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		_s = GetComponent<AudioSource>(); //Set the audio source
-		_mixer = _s.outputAudioMixerGroup.audioMixer;
+		_audioSource = GetComponent<AudioSource>(); //Set the audio source
+		_mixer = _audioSource.outputAudioMixerGroup.audioMixer;
 	}
 	
 	/// <summary>
